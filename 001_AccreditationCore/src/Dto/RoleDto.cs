@@ -1,0 +1,12 @@
+using System.ComponentModel;
+
+namespace Accreditation.Core.Dto;
+
+/// <summary>
+/// Role reference entry with a display caption for grids.
+/// </summary>
+public class RoleDto : BaseDto
+{
+    [DisplayName("Название")]
+    public string Name { get; set; } = string.Empty;
+}

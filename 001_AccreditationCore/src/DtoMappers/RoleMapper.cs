@@ -1,0 +1,23 @@
+using Accreditation.Core.Dto;
+using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Models;
+using Riok.Mapperly.Abstractions;
+
+namespace Accreditation.Core.DtoMappers;
+
+[Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target)]
+public partial class RoleMapper : IMapper<Role, RoleDto>
+{
+    /// <summary>
+    /// Straight id and name mapping for roles.
+    /// </summary>
+    public partial RoleDto MapToDto(Role color);
+    public partial List<RoleDto> MapToDto(List<Role> color);
+    public partial Role MapToModel(RoleDto color);
+    /// <summary>
+    /// Updates an existing role in place.
+    /// </summary>
+    public partial void MapToModel(RoleDto itemDto, Role item);
+
+    public partial List<Role> MapToModel(List<RoleDto> color);
+}
