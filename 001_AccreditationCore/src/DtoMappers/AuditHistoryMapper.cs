@@ -12,7 +12,7 @@ public partial class AuditHistoryMapper : IMapper<AuditHistory, AuditHistoryDto>
     /// With a Target mapping strategy only unmapped targets are errors; the source-side ignore
     /// still states that this key is deliberately dropped.
     /// </summary>
-    [MapperIgnoreSource(nameof(AuditHistory.CreatedByAssignedById))]
+    [MapperIgnoreSource(nameof(AuditHistory.CreatedById))]
     public partial AuditHistoryDto MapToDto(AuditHistory item);
     public partial List<AuditHistoryDto> MapToDto(List<AuditHistory> items);
 

@@ -8,16 +8,12 @@ namespace Accreditation.Core.DtoMappers;
 [Mapper(RequiredMappingStrategy = RequiredMappingStrategy.Target)]
 public partial class QuotaMapper : IMapper<Quota, QuotaDto>
 {
-    /// <summary>
-    /// TransportModelType exists on the model but is not carried to the DTO.
-    /// </summary>
-    [MapperIgnoreSource(nameof(Quota.TransportModelType))]
     public partial QuotaDto MapToDto(Quota item);
 
     public partial List<QuotaDto> MapToDto(List<Quota> items);
 
     /// <summary>
-    /// Navigations and TransportModelType are left untouched, so mapping back never replaces
+    /// Navigations are left untouched, so mapping back never replaces
     /// related entities. The computed AvailableCount is dropped.
     /// </summary>
     [MapperIgnoreSource(nameof(QuotaDto.InitiatorName))]
@@ -25,7 +21,6 @@ public partial class QuotaMapper : IMapper<Quota, QuotaDto>
     [MapperIgnoreSource(nameof(QuotaDto.AvailableCount))]
     [MapperIgnoreTarget(nameof(Quota.Initiator))]
     [MapperIgnoreTarget(nameof(Quota.TypePass))]
-    [MapperIgnoreTarget(nameof(Quota.TransportModelType))]
     public partial Quota MapToModel(QuotaDto item);
 
     /// <summary>
@@ -37,7 +32,6 @@ public partial class QuotaMapper : IMapper<Quota, QuotaDto>
     [MapperIgnoreSource(nameof(QuotaDto.AvailableCount))]
     [MapperIgnoreTarget(nameof(Quota.Initiator))]
     [MapperIgnoreTarget(nameof(Quota.TypePass))]
-    [MapperIgnoreTarget(nameof(Quota.TransportModelType))]
     public partial void MapToModel(QuotaDto itemDto, Quota item);
 
     /// <summary>

@@ -11,7 +11,6 @@ public partial class RequestMapper : IMapper<Request, RequestDto>
     /// <summary>
     /// Collections are not copied into the DTO; load them separately if a screen needs them.
     /// </summary>
-    [MapperIgnoreSource(nameof(Request.RequestOperationHistories))]
     [MapperIgnoreSource(nameof(Request.Transports))]
     public partial RequestDto MapToDto(Request item);
 
@@ -33,7 +32,6 @@ public partial class RequestMapper : IMapper<Request, RequestDto>
     [MapperIgnoreTarget(nameof(Request.ResponsibleManagementService))]
     [MapperIgnoreTarget(nameof(Request.ResponsibleSecurityManagement))]
     [MapperIgnoreTarget(nameof(Request.ResponsibleForPrinting))]
-    [MapperIgnoreTarget(nameof(Request.RequestOperationHistories))]
     [MapperIgnoreTarget(nameof(Request.Transports))]
     public partial Request MapToModel(RequestDto item);
 
@@ -53,7 +51,6 @@ public partial class RequestMapper : IMapper<Request, RequestDto>
     [MapperIgnoreTarget(nameof(Request.ResponsibleManagementService))]
     [MapperIgnoreTarget(nameof(Request.ResponsibleSecurityManagement))]
     [MapperIgnoreTarget(nameof(Request.ResponsibleForPrinting))]
-    [MapperIgnoreTarget(nameof(Request.RequestOperationHistories))]
     [MapperIgnoreTarget(nameof(Request.Transports))]
     public partial void MapToModel(RequestDto itemDto, Request item);
 

@@ -8,6 +8,7 @@ namespace Accreditation.Core.Enums;
 /// The generator adds extension methods for these enums; the Display names are the labels users
 /// see.
 /// </summary>
+/// <remarks>Возможные статусы технических обращений</remarks>
 [EnumExtensions]
 public enum TechTicketStatus
 {

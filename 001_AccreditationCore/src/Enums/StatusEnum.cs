@@ -36,22 +36,6 @@ public enum StatusEnum
 }
 
 /// <summary>
-/// Возможные статусы технических обращений
-/// </summary>
-public enum TechTicketStatus
-{
-    /// <summary>
-    /// Description holds the display label; the numeric value is what gets stored.
-    /// </summary>
-    [Description("Новое")] New = 0,
-    [Description("Назначен ответственный")] AssignedResponsible = 1,
-    [Description("Взято в работу")] InWork = 2,
-    [Description("Требуется комментарий")] NeedComment = 3,
-    [Description("Решено")] Solved = 4,
-    [Description("Отклонено")] Declined = 5
-}
-
-/// <summary>
 /// Типовое классы ТС
 /// </summary>
 public enum TransportModelClass

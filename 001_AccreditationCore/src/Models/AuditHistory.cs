@@ -15,9 +15,9 @@ public class AuditHistory : BaseModel
 
     public int? CreatedById { get; set; }
 
-    public required EntityType EntityType { get; set; }
+    public EntityType EntityType { get; set; }
 
-    public required int EntityId { get; set; }
+    public int EntityId { get; set; }
 
     public string EntityField { get; set; } = string.Empty;
 

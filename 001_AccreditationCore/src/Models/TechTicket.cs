@@ -10,7 +10,7 @@ public class TechTicket : BaseModel
 {
     public TechTicketStatus Status { get; set; }
 
-    public required DateTime CreatedOn { get; set; }
+    public DateTime CreatedOn { get; set; }
 
     public User? CreatedBy { get; set; }
 

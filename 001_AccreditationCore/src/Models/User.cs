@@ -43,8 +43,8 @@ public class User : IdentityUser<int>, IHasId, IHasName
 
         return RoleEnum switch
         {
-            RoleEnum.Initiator => "initiators.example",
-            RoleEnum.Admin or RoleEnum.Service or RoleEnum.Security or RoleEnum.PrintAndIssue => "staff.example",
+            Enums.RoleEnum.Initiator => "initiators.example",
+            Enums.RoleEnum.Admin or Enums.RoleEnum.Service or Enums.RoleEnum.Security or Enums.RoleEnum.PrintAndIssue => "staff.example",
             _ => string.Empty,
         };
     }

@@ -1,7 +1,6 @@
 using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
-using Accreditation.Core.Interfaces.Services;
 using Accreditation.Core.Models;
 using Accreditation.Core.ViewModels;
 using Microsoft.EntityFrameworkCore;

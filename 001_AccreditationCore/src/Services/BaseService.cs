@@ -6,10 +6,10 @@ namespace Accreditation.Core.Services;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Dto;
 using Accreditation.Core.Interfaces;
-using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
+using global::System.Collections.Generic;
+using global::System.Linq;
+using global::System.Threading;
+using global::System.Threading.Tasks;
 
 public class BaseService<T, TDto>(IDbContextFactory<AccreditationContext> contextFactory, IMapper<T, TDto> mapper)
 	where T : class, IHasId

@@ -63,10 +63,10 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
                     nameof(Quota.UsedCountTransports) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.UsedCountTransports)
                         : data.OrderByDescending(s => s.UsedCountTransports),
-                    nameof(Quota.InitiatorName) => sort.SortOrder == SortOrder.Ascending
+                    nameof(Dto.QuotaDto.InitiatorName) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.Initiator.Name)
                         : data.OrderByDescending(s => s.Initiator.Name),
-                    nameof(Quota.TypePassName) => sort.SortOrder == SortOrder.Ascending
+                    nameof(Dto.QuotaDto.TypePassName) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.TypePass.Name)
                         : data.OrderByDescending(s => s.TypePass.Name),
                     _ => data

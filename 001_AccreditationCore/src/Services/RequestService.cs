@@ -171,7 +171,7 @@ namespace Accreditation.Core.Services
 
                 if (model.Transports.Any(t => t.Approved) && model.Transports.Where(g => g.Approved).All(t => t.Issued))
                 {
-                    model.StatusId = (int)StatusEnum.Printings;
+                    model.StatusId = (int)StatusEnum.Issued;
                 }
 
                 var either = await ValidateBeforeUpdate(model, cancellationToken);

@@ -64,31 +64,31 @@ public class TechTicketService(
             switch (sort.Property)
             {
                 case nameof(TechTicket.Id):
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.Id) : query.OrderByDescending(s => s.Id);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Id) : query.OrderByDescending(s => s.Id);
                     break;
 
                 case nameof(TechTicket.CreatedOn):
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.CreatedOn) : query.OrderByDescending(s => s.CreatedOn);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.CreatedOn) : query.OrderByDescending(s => s.CreatedOn);
                     break;
 
                 case nameof(TechTicket.Theme):
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.Theme) : query.OrderByDescending(s => s.Theme);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Theme) : query.OrderByDescending(s => s.Theme);
                     break;
 
                 case nameof(TechTicket.Text):
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.Text) : query.OrderByDescending(s => s.Text);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Text) : query.OrderByDescending(s => s.Text);
                     break;
 
                 case nameof(TechTicket.Status):
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.Status) : query.OrderByDescending(s => s.Status);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Status) : query.OrderByDescending(s => s.Status);
                     break;
 
                 case "CreatedByName":
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.CreatedBy.Name) : query.OrderByDescending(s => s.CreatedBy.Name);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.CreatedBy.Name) : query.OrderByDescending(s => s.CreatedBy.Name);
                     break;
 
                 case "ResponsibleName":
-                    query = sort.SortOrder == SortOrder.Asc ? query.OrderBy(s => s.Responsible.Name) : query.OrderByDescending(s => s.Responsible.Name);
+                    query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Responsible.Name) : query.OrderByDescending(s => s.Responsible.Name);
                     break;
             }
         }

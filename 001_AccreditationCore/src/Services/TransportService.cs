@@ -49,7 +49,7 @@ namespace Accreditation.Core.Services
 
 			var user = await _securityService.GetCurrentUser(cancellationToken: cancellationToken);
 			// Initiators see only vehicles from their own requests; other roles see every row.
-			if (user.RoleId == (int)UserRole.Initiator)
+			if (user.RoleId == (int)Enums.RoleEnum.Initiator)
 				models = models.Where(g => g.Request.InitiatorId == (int?)user.Id);
 
 			if (!string.IsNullOrWhiteSpace(filter.SearchString))
@@ -89,19 +89,19 @@ namespace Accreditation.Core.Services
 					case nameof(Transport.Functional):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.Functional) : models.OrderByDescending(s => s.Functional);
 						break;
-					case nameof(Transport.TransportManufacturerName):
+					case nameof(TransportDto.TransportManufacturerName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.TransportManufacturer.Name) : models.OrderByDescending(s => s.TransportManufacturer.Name);
 						break;
-					case nameof(Transport.TransportModelName):
+					case nameof(TransportDto.TransportModelName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.TransportModel.Name) : models.OrderByDescending(s => s.TransportModel.Name);
 						break;
-					case nameof(Transport.HtmlColorName):
+					case nameof(TransportDto.HtmlColorName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.HtmlColor.Name) : models.OrderByDescending(s => s.HtmlColor.Name);
 						break;
-					case nameof(Transport.SubjectName):
+					case nameof(TransportDto.SubjectName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.Subject.Name) : models.OrderByDescending(s => s.Subject.Name);
 						break;
-					case nameof(Transport.TypePassName):
+					case nameof(TransportDto.TypePassName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.TypePass.Name) : models.OrderByDescending(s => s.TypePass.Name);
 						break;
 					case nameof(Transport.Approved):
@@ -116,7 +116,7 @@ namespace Accreditation.Core.Services
 					case nameof(Transport.IssuedOn):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.IssuedOn) : models.OrderByDescending(s => s.IssuedOn);
 						break;
-					case nameof(Transport.IssuedByName):
+					case nameof(TransportDto.IssuedByName):
 						models = sort.SortOrder == Radzen.SortOrder.Ascending ? models.OrderBy(s => s.IssuedBy.Name) : models.OrderByDescending(s => s.IssuedBy.Name);
 						break;
 					default:

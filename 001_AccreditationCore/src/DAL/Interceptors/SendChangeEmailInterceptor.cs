@@ -144,15 +144,15 @@ public class SendChangeEmailInterceptor : SaveChangesInterceptor
                                 // template and nothing is sent.
                                 var template = newValue switch
                                 {
-                                    (int) RequestStatusType.AgreementOnApproval =>
+                                    (int) StatusEnum.AwaitsServiceDepartmentApproval =>
                                         "Уважаемый инициатор!<br/>" +
                                         $"{requestInfoStr} отправлена на согласование. Вы получите дополнительное уведомление о готовности пропуска.",
-                                    (int) RequestStatusType.Completion =>
+                                    (int) StatusEnum.Draft =>
                                         $"Уважаемый инициатор!<br/>{requestInfoStr} отправлена на доработку. Ознакомиться с причиной Вы можете {requestStr}.",
-                                    (int) RequestStatusType.AccreditationCanceled =>
+                                    (int) StatusEnum.Rejected =>
                                         "Уважаемый инициатор!<br/>" +
                                         $"Информируем об отказе в аккредитации транспортных средств в рамках заявки {profileUrl}.",
-                                    (int) RequestStatusType.Printing =>
+                                    (int) StatusEnum.Ready =>
                                         "Уважаемый инициатор!<br/>" +
                                         $"{requestInfoStr} согласована, пропуск готов к выдаче.<br/>" +
                                         "Выдача транспортных пропусков осуществляется в Центре аккредитации:<br/>" +
