@@ -9,4 +9,9 @@ public class RoleDto : BaseDto
 {
     [DisplayName("Название")]
     public string Name { get; set; } = string.Empty;
+
+    /// <summary>
+    /// Identity's concurrency token, carried between screens so an update matches the stored row.
+    /// </summary>
+    public string? ConcurrencyStamp { get; set; }
 }
