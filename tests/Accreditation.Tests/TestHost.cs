@@ -134,6 +134,25 @@ public sealed class TestHost : IAsyncLifetime
     }
 
     /// <summary>
+    /// Creates a request as its initiator does.
+    /// </summary>
+    public async Task<RequestDto> AddRequest(UserDto initiator, StatusEnum status = StatusEnum.Draft)
+    {
+        await using var scope = Scope(initiator);
+        var result = await scope.ServiceProvider.GetRequiredService<RequestService>()
+            .CreateFromGrid(new RequestDto { InitiatorId = initiator.Id, StatusId = (int)status });
+        return result.LeftOrDefault(null!);
+    }
+
+    public async Task<TransportDto> AddTransport(int requestId, int? typePassId = null)
+    {
+        await using var scope = Scope();
+        var result = await scope.ServiceProvider.GetRequiredService<TransportService>()
+            .CreateFromGrid(new TransportDto { RequestId = requestId, GovNumber = Unique(), TypePassId = typePassId });
+        return result.LeftOrDefault(null!);
+    }
+
+    /// <summary>
     /// The letters received since the last call, parsed.
     /// </summary>
     public List<MimeMessage> TakeMail()

@@ -207,7 +207,7 @@ namespace Accreditation.Core.Services
                 model = await context.Requests.Include(g => g.Transports).FirstOrDefaultAsync(g => g.Id == dto.Id, cancellationToken);
 
                 var user = await _securityService.GetCurrentUser(cancellationToken);
-                if (model == null || user.NotHasRole(RoleEnum.Admin))
+                if (model == null || user.NotHasRole(RoleEnum.Admin, RoleEnum.Service))
                     return true;
 
                 var either = await ValidateBeforeDelete(model, cancellationToken);
