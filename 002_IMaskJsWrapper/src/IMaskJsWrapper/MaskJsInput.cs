@@ -15,8 +15,6 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
             Name = $"{Guid.NewGuid()}";
         }
         _thisRef = DotNetObjectReference.Create(this);
-        _iMaskModule = await JSRuntime.InvokeAsync<IJSObjectReference>(
-            "import", "./_content/IMaskJsWrapper/maskJsWrapper.js");
     }
 
     [Parameter]
@@ -37,6 +35,11 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
         // do not reconfigure it.
         if (firstRender)
         {
+            // The module is imported here rather than during initialization, which renders before
+            // an asynchronous import can finish and may run while prerendering, where no JavaScript
+            // can be called.
+            _iMaskModule = await JSRuntime.InvokeAsync<IJSObjectReference>(
+                "import", "./_content/IMaskJsWrapper/maskJsWrapper.js");
             var maskValue = string.Empty;
             var regularExp = false;
             var definitons = string.Empty;
@@ -58,8 +61,6 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
                 // string is sent instead of "{}".
                 definitons = System.Text.Json.JsonSerializer.Serialize(Definitions);
             }
-            // The module is imported during initialization, so after a failed import it stays null
-            // and no mask is applied.
             if (_iMaskModule is not null)
                 await _iMaskModule.InvokeVoidAsync("mask", Name, maskValue, regularExp, definitons, ToUpperCase, _thisRef);
         }
