@@ -96,7 +96,7 @@ public class TicketTests(TestHost host)
         await using var asAdmin = host.Scope(admin);
         var comments = asAdmin.ServiceProvider.GetRequiredService<CommentaryService>();
         await comments.Create(new CommentaryDto { TechTicketId = ticket.Id, Text = "второй" });
-        Assert.Equal([author.Email, responsible.Email], host.TakeMail().Select(m => m.To.Mailboxes.Single().Address).Order());
+        Assert.Equal(new[] { author.Email, responsible.Email }.Order(), host.TakeMail().Select(m => m.To.Mailboxes.Single().Address).Order());
 
         var list = await comments.GetFiltered(new CommentaryFilter(ticket.Id));
         Assert.Equal([("второй", admin.Name), ("первый", author.Name)], list.Select(c => (c.Text, c.CreatedByName)));
