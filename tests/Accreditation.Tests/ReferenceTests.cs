@@ -49,9 +49,8 @@ public class ReferenceTests(TestHost host)
         var all = new LoadDataArgs { Sorts = [] };
         Assert.Equal(a.Id, Assert.Single((await filtered(all, $"{prefix}-c")).Item2).Id);
 
-        var b = (await filtered(all, $"{prefix}-b")).Item2;
-        foreach (var row in b)
-            Assert.True((await delete(row)).LeftOrDefault(false));
+        var b = Assert.Single((await filtered(all, $"{prefix}-b")).Item2);
+        Assert.True((await delete(b)).LeftOrDefault(false));
         Assert.Empty((await filtered(all, $"{prefix}-b")).Item2);
         return a;
     }

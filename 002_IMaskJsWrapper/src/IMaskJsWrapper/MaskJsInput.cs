@@ -61,8 +61,7 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
                 // string is sent instead of "{}".
                 definitons = System.Text.Json.JsonSerializer.Serialize(Definitions);
             }
-            if (_iMaskModule is not null)
-                await _iMaskModule.InvokeVoidAsync("mask", Name, maskValue, regularExp, definitons, ToUpperCase, _thisRef);
+            await _iMaskModule.InvokeVoidAsync("mask", Name, maskValue, regularExp, definitons, ToUpperCase, _thisRef);
         }
     }
 
