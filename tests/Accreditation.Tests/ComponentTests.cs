@@ -5,6 +5,7 @@ using Bunit;
 using IMaskJsWrapper;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
 using Radzen;
 using Radzen.Blazor;
 
@@ -72,7 +73,12 @@ public sealed class ComponentTests : IDisposable
     [Fact]
     public async Task MaskJsInput_masks_its_input_through_the_module_and_passes_on_only_filled_commits()
     {
-        var module = _context.JSInterop.SetupModule("./_content/IMaskJsWrapper/maskJsWrapper.js");
+        const string path = "./_content/IMaskJsWrapper/maskJsWrapper.js";
+        var module = _context.JSInterop.SetupModule(path);
+        var moduleReference = await _context.JSInterop.JSRuntime.InvokeAsync<IJSObjectReference>("import", path);
+        // As in a browser, the import is still pending when the first render is done.
+        var pendingImport = new PendingImport(path);
+        _context.JSInterop.AddInvocationHandler(pendingImport);
         MaskResult? committed = null;
 
         var input = _context.Render<MaskJsInput>(p => p
@@ -81,7 +87,9 @@ public sealed class ComponentTests : IDisposable
             .Add(m => m.Definitions, new Dictionary<char, object> { ['x'] = "[АВ]" })
             .Add(m => m.ToUpperCase, true)
             .Add(m => m.OnMaskCommit, r => committed = r));
+        await input.InvokeAsync(() => pendingImport.Complete(moduleReference));
 
+        input.WaitForAssertion(() => module.VerifyInvoke("mask"));
         var mask = module.VerifyInvoke("mask").Arguments;
         Assert.Equal(["plate", "^\\d+$", true], mask.Take(3));
         Assert.Equal("[АВ]", JsonSerializer.Deserialize<Dictionary<string, string>>((string)mask[3]!)!["x"]);
@@ -105,6 +113,12 @@ public sealed class ComponentTests : IDisposable
         await _context.DisposeComponentsAsync();
 
         Assert.True(token.IsCancellationRequested);
+    }
+
+    private sealed class PendingImport(string path)
+        : JSRuntimeInvocationHandlerBase<IJSObjectReference>(i => i.Identifier == "import" && Equals(i.Arguments[0], path), false)
+    {
+        public void Complete(IJSObjectReference module) => SetResultBase(module);
     }
 
     private class Probe : ApplicationComponentBase
