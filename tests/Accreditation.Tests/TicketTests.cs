@@ -49,9 +49,12 @@ public class TicketTests(TestHost host)
         var filter = new TechTicketFilter(new LoadDataArgs { Sorts = [] }, null, "", -1);
 
         await using var asAuthor = host.Scope(author);
-        var (_, seen) = await asAuthor.ServiceProvider.GetRequiredService<TechTicketService>().GetFiltered(filter);
+        var authorTickets = asAuthor.ServiceProvider.GetRequiredService<TechTicketService>();
+        var (_, seen) = await authorTickets.GetFiltered(filter);
         Assert.Equal([own.Id], seen.Select(t => t.Id));
         Assert.Equal(author.Name, seen[0].CreatedByName);
+        Assert.Single((await authorTickets.GetFiltered(filter with { TicketId = own.Id })).Item2);
+        Assert.Empty((await authorTickets.GetFiltered(filter with { TicketId = others.Id })).Item2);
 
         await using var asAdmin = host.Scope(admin);
         var all = (await asAdmin.ServiceProvider.GetRequiredService<TechTicketService>().GetFiltered(filter)).Item2;

@@ -122,6 +122,7 @@ public class TransportTests(TestHost host)
         Assert.False(Transports.CheckQuotas(new TransportDto { RequestId = request.Id, TypePassId = usedUp }));
         Assert.True(Transports.CheckQuotas(new TransportDto { RequestId = request.Id, TypePassId = roomLeft }));
         Assert.True(Transports.CheckQuotas(new TransportDto { RequestId = request.Id }));
+        Assert.True(Transports.CheckQuotas(null));
         Assert.True(Transports.CheckQuotas(new TransportDto { Id = 1, RequestId = request.Id, TypePassId = noQuota }));
     }
 

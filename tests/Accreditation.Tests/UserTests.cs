@@ -1,5 +1,6 @@
 using Accreditation.Core.Dto;
 using Accreditation.Core.Enums;
+using Accreditation.Core.Helpers;
 using Accreditation.Core.Models;
 using Accreditation.Core.Services;
 using Accreditation.Core.ViewModels;
@@ -18,17 +19,19 @@ public class UserTests(TestHost host)
         await using var scope = host.Scope();
         var users = scope.ServiceProvider.GetRequiredService<UserService>();
         var phone = TestHost.UniquePhone();
+        var typedPhone = $"+{phone[0]} ({phone[1..4]}) {phone[4..7]}-{phone[7..9]}-{phone[9..]}";
         var email = $"{TestHost.Unique()}@test.example";
 
         var created = await users.CreateFromGrid(new UserDto
         {
-            Email = email, FullName = "Иванов Иван Иванович", Name = "Иванов",
-            PhoneNumber = $"+{phone[0]} ({phone[1..4]}) {phone[4..7]}-{phone[7..9]}-{phone[9..]}",
+            Email = email, FullName = "Иванов Иван Иванович", Name = "Иванов", PhoneNumber = typedPhone,
             RoleId = (int)RoleEnum.Initiator,
         });
 
         Assert.False(created.IsRight);
         Assert.Equal(phone, created.LeftOrDefault(null!).PhoneNumber);
+        Assert.Equal(typedPhone, PhoneHelper.FormatNumber(phone).Value);
+        Assert.Equal("8 &lt;доб. 2&gt;", PhoneHelper.FormatNumber("8 <доб. 2>").Value);
         var account = await scope.ServiceProvider.GetRequiredService<UserManager<User>>().FindByEmailAsync(email);
         Assert.NotNull(account);
         Assert.True(account.EmailConfirmed);
@@ -38,6 +41,10 @@ public class UserTests(TestHost host)
         Assert.Equal("Данный телефон уже указан у Иванов Иван Иванович", samePhone.RightOrDefault(""));
         var sameEmail = await users.CreateFromGrid(new UserDto { Email = email, PhoneNumber = TestHost.UniquePhone() });
         Assert.Equal("Данный E-mail уже указан у Иванов Иван Иванович", sameEmail.RightOrDefault(""));
+
+        var refusedEmail = $"{TestHost.Unique()} x@test.example";
+        await Assert.ThrowsAsync<InvalidOperationException>(() => users.CreateFromGrid(new UserDto { Email = refusedEmail }).AsTask());
+        Assert.Null(await scope.ServiceProvider.GetRequiredService<UserManager<User>>().FindByEmailAsync(refusedEmail));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 
 using System.Globalization;
+using System.Net;
 
 namespace Accreditation.Core.Helpers;
 
@@ -20,8 +21,8 @@ public static class PhoneHelper
 
     /// <summary>
     /// Formats a digits-only number as "+7 (912) 345-67-89" from "79123456789". Input that does not
-    /// parse is returned unchanged. MarkupString renders without escaping, so the text goes out as
-    /// raw HTML.
+    /// parse is kept as typed. MarkupString renders without escaping, so the text is HTML-encoded
+    /// first.
     /// </summary>
     public static MarkupString FormatNumber(string number)
     {
@@ -30,7 +31,7 @@ public static class PhoneHelper
             number = string.Format(CultureInfo.GetCultureInfo("ru-Ru"), "{0:+# (###) ###-##-##}", x);
         }
 
-        return new MarkupString(number);
+        return new MarkupString(WebUtility.HtmlEncode(number));
     }
 
     /// <summary>

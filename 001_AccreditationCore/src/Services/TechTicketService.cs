@@ -50,12 +50,12 @@ public class TechTicketService(
             {
                 query = query.Where(c => (int)c.Status == filter.Status);
             }
+        }
 
-            var user = await _securityService.GetCurrentUser(cancellationToken);
-            if (user.NotHasRole([RoleEnum.Admin, RoleEnum.Service]))
-            {
-                query = query.Where(g => g.CreatedById == user.Id);
-            }
+        var user = await _securityService.GetCurrentUser(cancellationToken);
+        if (user.NotHasRole([RoleEnum.Admin, RoleEnum.Service]))
+        {
+            query = query.Where(g => g.CreatedById == user.Id);
         }
 
         var sort = filter.GridArgs.Sorts.FirstOrDefault();

@@ -258,9 +258,9 @@ namespace Accreditation.Core.Services
 
 		public bool CheckQuotas(TransportDto? dto)
 		{
-			// New vehicles without a pass type and existing vehicles (Id > 0) are not checked
-			// against quotas.
-			if ((dto != null && dto.Id == 0 && !dto.TypePassId.HasValue) || dto.Id > 0)
+			// No vehicle, new vehicles without a pass type and existing vehicles (Id > 0) are not
+			// checked against quotas.
+			if (dto == null || (dto.Id == 0 && !dto.TypePassId.HasValue) || dto.Id > 0)
 				return true;
 			using var context = GetDbContext();
 			var initiatorId = context.Requests.Where(g => g.Id == dto.RequestId).Select(g => g.InitiatorId).FirstOrDefault();

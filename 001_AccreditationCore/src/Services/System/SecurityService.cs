@@ -44,9 +44,10 @@ public class SecurityService
         // The email doubles as the user name, so UpdateIdentityUser must keep the two in step.
         await userStore.SetUserNameAsync(user, user.Email, CancellationToken.None);
         await ((IUserEmailStore<User>)userStore).SetEmailAsync(user, user.Email, CancellationToken.None);
-        // The result of CreateAsync is not checked, so a failed create still reaches the
-        // confirmation step.
-        await userManager.CreateAsync(user, GeneratePassword());
+        // A failed create throws with Identity's reasons, so only a created account is confirmed.
+        var created = await userManager.CreateAsync(user, GeneratePassword());
+        if (!created.Succeeded)
+            throw new InvalidOperationException(string.Join(" ", created.Errors.Select(e => e.Description)));
         await userManager.ConfirmEmailAsync(user, await userManager.GenerateEmailConfirmationTokenAsync(user));
 
         return user;
