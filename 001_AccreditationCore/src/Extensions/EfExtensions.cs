@@ -16,4 +16,11 @@ public static class EfExtensions
             entry.OriginalValues[property] = entry.CurrentValues[property];
         }
     }
+
+    /// <summary>
+    /// Escapes the LIKE wildcards '%' and '_', and '^' itself, for patterns that declare '^' as
+    /// their escape character, so the text matches as typed.
+    /// </summary>
+    public static string EscapeLike(this string value)
+        => value.Replace("^", "^^").Replace("%", "^%").Replace("_", "^_");
 }

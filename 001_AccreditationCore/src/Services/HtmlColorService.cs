@@ -7,6 +7,7 @@ using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -32,6 +33,7 @@ public class HtmlColorService(
             // A blank or whitespace-only search applies no filter. Otherwise a row matches when
             // its Id's text contains the search string or its Name contains it, with '^' passed as
             // the LIKE escape character.
+            searchString = searchString?.EscapeLike();
             if (!string.IsNullOrWhiteSpace(searchString))
                 query = query.Where(c =>
                     c.Id.ToString().Contains(searchString) ||

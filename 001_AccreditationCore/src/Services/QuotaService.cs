@@ -1,5 +1,6 @@
 using Accreditation.Core.DAL;
 using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Extensions;
 using Accreditation.Core.Models;
 using Accreditation.Core.Services.System;
 using Accreditation.Core.ViewModels;
@@ -42,9 +43,9 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
                 data = data.Where(c =>
                     c.Id.ToString().Contains(filter.SearchString) ||
                     c.CountTransports.ToString().Contains(filter.SearchString) ||
-                    EF.Functions.Like(c.Initiator.FullName, $"%{filter.SearchString}%", "^") ||
-                    EF.Functions.Like(c.Initiator.Name, $"%{filter.SearchString}%", "^") ||
-                    EF.Functions.Like(c.TypePass.Name, $"%{filter.SearchString}%", "^"));
+                    EF.Functions.Like(c.Initiator.FullName, $"%{filter.SearchString.EscapeLike()}%", "^") ||
+                    EF.Functions.Like(c.Initiator.Name, $"%{filter.SearchString.EscapeLike()}%", "^") ||
+                    EF.Functions.Like(c.TypePass.Name, $"%{filter.SearchString.EscapeLike()}%", "^"));
             }
             
             // Only the first sort descriptor is applied; further sort columns are ignored, and an

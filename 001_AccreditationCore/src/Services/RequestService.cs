@@ -55,7 +55,7 @@ namespace Accreditation.Core.Services
             }
             else if (!string.IsNullOrWhiteSpace(filter.SearchString))
             {
-                var searchString = filter.SearchString.Trim();
+                var searchString = filter.SearchString.Trim().EscapeLike();
                 q = q.Where(c => c.Id.ToString().Contains(searchString)
                                  || c.CreatedOn.ToString().Contains(searchString)
                                  || EF.Functions.Like(c.Status.Name, $"%{searchString}%", "^")
@@ -166,6 +166,8 @@ namespace Accreditation.Core.Services
                 model = await context.Requests.Where(r => r.Id == dto.Id)
                     .Include(r => r.Transports)
                     .FirstOrDefaultAsync(cancellationToken);
+                if (model == null)
+                    return "Внимание! Внесенные изменения не сохранены. Заявка была отредактирована другим пользователем.";
 
                 Mapper.MapToModel(dto, model);
 

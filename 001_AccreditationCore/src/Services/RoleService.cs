@@ -2,6 +2,7 @@ using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
@@ -26,11 +27,11 @@ public class RoleService(
         IQueryable<Role> query = context.Roles.AsQueryable();
 
         // Filter
+        searchString = searchString?.EscapeLike();
         if (!string.IsNullOrWhiteSpace(searchString))
         {
             // Matches a role when its id as text contains the search string, or its name contains
-            // it. "^" is the LIKE escape character. The search string is not escaped before it
-            // goes in, so any % or _ it holds still acts as a wildcard.
+            // it. "^" is the LIKE escape character, so any % or _ it holds matches as typed.
             query = query.Where(
                 c => c.Id.ToString().Contains(searchString) || EF.Functions.Like(c.Name, $"%{searchString}%", "^")
             );

@@ -1,6 +1,7 @@
 using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -19,11 +20,12 @@ public class SecurityStatusService : BaseService<SecurityStatus, SecurityStatusD
         try
         {
             IQueryable<SecurityStatus> query = context.SecurityStatuses.AsQueryable();
+            searchString = searchString?.EscapeLike();
             if (!string.IsNullOrWhiteSpace(searchString))
             {
                 // Matches when the search text appears in the Id's string form or anywhere in
-                // Name; "^" is the LIKE escape character, so "%" and "_" typed by the user act as
-                // wildcards unless preceded by "^".
+                // Name; "^" is the LIKE escape character, so "%" and "_" typed by the user match
+                // as typed.
                 query = query.Where(c => c.Id.ToString().Contains(searchString) || EF.Functions.Like(c.Name, String.Format("%{0}%", searchString), "^"));
             }
             // Only the first sort column is honoured; a property other than Id or Name leaves the

@@ -6,6 +6,7 @@ using Accreditation.Core.Models;
 using System.Linq.Expressions;
 using Radzen;
 using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Extensions;
 
 namespace Accreditation.Core.Services;
 
@@ -21,6 +22,7 @@ public class StatusService(IDbContextFactory<AccreditationContext> contextFactor
           await using var context = await GetDbContextAsync(cancellationToken);
 
           var query = context.Statuses.AsQueryable(); 
+          searchString = searchString?.EscapeLike();
           if (!string.IsNullOrWhiteSpace(searchString))
           { 
               // Id and Index are matched as text, so a search of "1" also finds 10, 21 and so on;

@@ -2,6 +2,7 @@ using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -26,11 +27,12 @@ public class SubjectService : BaseService<Subject, SubjectDto>
 
             query = context.Subjects.AsQueryable();
 
+            searchString = searchString?.EscapeLike();
             if (!String.IsNullOrWhiteSpace(searchString))
             {
                 // Id matches as a substring of its text form, so "12" also finds 112 and 120. The
                 // other fields use LIKE with "^" as the escape character, so "%" and "_" typed by
-                // the user still act as wildcards unless escaped with "^".
+                // the user match as typed.
                 query = query.Where(c => c.Id.ToString()
                     .Contains(searchString) || EF.Functions.Like(c.Name, string.Format("%{0}%", searchString), "^")
                     || EF.Functions.Like(c.Code, string.Format("%{0}%", searchString), "^")

@@ -35,7 +35,7 @@ public class TechTicketService(
         {
             if (!string.IsNullOrWhiteSpace(filter.SearchString))
             {
-                var searchString = filter.SearchString.Trim();
+                var searchString = filter.SearchString.Trim().EscapeLike();
                 query = query.Where(c => 
                     c.Id.ToString().Contains(searchString) ||
                     c.CreatedOn.ToString().Contains(searchString) ||
@@ -134,6 +134,11 @@ public class TechTicketService(
         await using var context = await GetDbContextAsync(cancellationToken);
 
         var model = await context.TechTickets.FindAsync([dto.Id], cancellationToken);
+        if (model is null)
+        {
+            return "Внимание! Внесенные изменения не сохранены. Обращение было отредактировано другим пользователем.";
+        }
+
         Mapper.MapToModel(dto, model);
 
         var updateValidationResult = await ValidateBeforeUpdate(model, cancellationToken);

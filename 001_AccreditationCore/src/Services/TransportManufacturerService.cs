@@ -2,6 +2,7 @@ using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -21,6 +22,7 @@ public class TransportManufacturerService : BaseService<Models.TransportManufact
 		var context = await GetDbContextAsync(cancellationToken);
 		try {
 			var queryable = context.TransportManufacturers.AsQueryable();
+			searchString = searchString?.EscapeLike();
 			if (!string.IsNullOrWhiteSpace(searchString)) {
 				queryable = queryable
 					.Where(c => c.Id.ToString().Contains(searchString)

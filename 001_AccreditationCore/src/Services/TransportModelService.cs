@@ -6,6 +6,7 @@ using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Enums;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -43,6 +44,7 @@ public class TransportModelService : BaseService<TransportModel, TransportModelD
 
             // The search matches the Id as a substring of its text and matches both names with
             // LIKE, with '^' declared as the escape character.
+            searchString = searchString?.EscapeLike();
             if (!string.IsNullOrWhiteSpace(searchString))
                 query = query.Where(c => c.Id.ToString().Contains(searchString) ||
                                          EF.Functions.Like(c.Name, string.Format("%{0}%", searchString), "^") ||

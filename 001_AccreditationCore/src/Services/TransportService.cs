@@ -1,6 +1,7 @@
 using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Extensions;
 using Accreditation.Core.Models;
 using Accreditation.Core.Services.System;
 using Accreditation.Core.ViewModels;
@@ -54,7 +55,7 @@ namespace Accreditation.Core.Services
 
 			if (!string.IsNullOrWhiteSpace(filter.SearchString))
 			{
-				var searchString = filter.SearchString.Trim();
+				var searchString = filter.SearchString.Trim().EscapeLike();
 				// Each pattern declares "^" as its LIKE escape character; a row matches when any
 				// of the listed columns contains the trimmed text.
 				models = models.Where(c =>
@@ -269,8 +270,9 @@ namespace Accreditation.Core.Services
 				return true;
 			var quota = context.Quotas.FirstOrDefault(g => g.InitiatorId == initiatorId && g.TypePassId == dto.TypePassId);
 			// A missing quota or a quota of 0 allows nothing; the quota is used up when the used
-			// count reaches the total. For example, with 5 allowed and 5 used, this returns false.
-			return quota != null && quota.CountTransports != 0 && quota.CountTransports != quota.UsedCountTransports;
+			// count reaches or passes the total. For example, with 5 allowed and 5 used, this returns
+			// false.
+			return quota != null && quota.CountTransports != 0 && quota.CountTransports > quota.UsedCountTransports;
 		}
 
 		public async ValueTask UpdateFiles(TransportDto transport, List<FileUploadInfo> files, CancellationToken cancellationToken = default)

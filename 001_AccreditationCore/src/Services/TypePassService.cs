@@ -2,6 +2,7 @@ using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
+using Accreditation.Core.Extensions;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 using Radzen;
@@ -37,6 +38,7 @@ namespace Accreditation.Core.Services
                     query = query.Where(g => g.QuotaTypePasses.Any(h => h.InitiatorId == initiatorId));
                 }
 
+                searchString = searchString?.EscapeLike();
                 if (!string.IsNullOrWhiteSpace(searchString))
                 {
                     // A match on the Id's text, Name or Description counts; "^" is passed to LIKE

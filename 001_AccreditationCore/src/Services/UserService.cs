@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Helpers;
 using Accreditation.Core.ViewModels;
+using Accreditation.Core.Extensions;
 using Radzen;
 using System.Linq;
 using System.Linq.Expressions;
@@ -39,6 +40,7 @@ namespace Accreditation.Core.Services
 
                 // "^" is declared as the escape character for these LIKE patterns. Any single
                 // match among id, names, phone, e-mail or role name includes the row.
+                searchString = searchString?.EscapeLike();
                 if (!string.IsNullOrWhiteSpace(searchString))
                     query = query.Where(c => c.Id.ToString().Contains(searchString)
                                              || EF.Functions.Like(c.Name, $"%{searchString}%", "^")
@@ -121,6 +123,8 @@ namespace Accreditation.Core.Services
             try
             {
                 var model = await context.Users.FindAsync([dto.Id], cancellationToken);
+                if (model == null)
+                    return "Пользователь не найден";
 
                 // Maps onto the tracked entity, so the later SaveChanges writes whatever the
                 // mapping changed.

@@ -10,8 +10,8 @@ public class StatusMap : IEntityTypeConfiguration<Status>
         #region Сущность
         builder.HasKey(b => b.Id);
         builder.Property(p => p.Name);
-        // With these database defaults, EF omits Index 0 and Positive false on insert, so an
-        // inserted Positive of false is stored as true.
+        // EF omits Index 0 on insert, where the database default is the same. A bool whose default
+        // is true gets true as its sentinel, so only Positive true is omitted and false is stored.
         builder.Property(p => p.Index).HasDefaultValue(0);
         builder.Property(p => p.Positive).HasDefaultValue(true);
         #endregion

@@ -35,7 +35,7 @@ public class TransportMap : IEntityTypeConfiguration<Transport>
         builder.HasOne(p => p.TypePass).WithMany(d => d.TransportPasses).HasForeignKey(p => p.TypePassId);
         // Photos is stored as one column holding a JSON array; the SQL default gives rows saved
         // without photos an empty array.
-        builder.PrimitiveCollection(p => p.Photos).HasDefaultValueSql("[]");
+        builder.PrimitiveCollection(p => p.Photos).HasDefaultValueSql("'[]'");
         // Each government number may belong to only one transport, so saving a duplicate fails at
         // the database.
         builder.HasIndex(g => new {g.GovNumber}).IsUnique();

@@ -88,7 +88,7 @@ public class SecurityService
 
             // The attachment is opened from the EmailAttachments folder under the application base
             // directory. If the file is missing, this throws before any email is sent.
-            var docFile = File.OpenRead(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmailAttachments"), "DocForGetAccess.docx"));
+            using var docFile = File.OpenRead(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmailAttachments"), "DocForGetAccess.docx"));
 
 
             // Throws when the user has no role, so users without a role cannot receive access
