@@ -234,11 +234,11 @@ namespace Accreditation.Core.Services
             }
         }
 
-        public async ValueTask<bool> IsAllTransportIssued(int reqiestId, CancellationToken cancellationToken = default)
+        public async ValueTask<bool> IsAllTransportIssued(int requestId, CancellationToken cancellationToken = default)
         {
             await using var context = await GetDbContextAsync(cancellationToken);
 
-            return await context.Transports.Where(t => t.RequestId == reqiestId).AllAsync(t => t.Issued, cancellationToken);
+            return await context.Transports.Where(t => t.RequestId == requestId).AllAsync(t => t.Issued, cancellationToken);
         }
 
         public override async ValueTask<Either<bool, string>> ValidateBeforeDelete(Request model, CancellationToken cancellationToken = default)

@@ -263,7 +263,7 @@ namespace Accreditation.Core.Services
         /// nothing is deleted or saved.
         /// </summary>
         public async ValueTask UpdateFiles(UserDto user, FileUploadInfo? cardFile = null, bool shouldDeleteCard = false,
-            FileUploadInfo? argeementFile = null, bool shouldDeleteAgreement = false,
+            FileUploadInfo? agreementFile = null, bool shouldDeleteAgreement = false,
             CancellationToken cancellationToken = default)
         {
             var context = await GetDbContextAsync(cancellationToken);
@@ -286,17 +286,17 @@ namespace Accreditation.Core.Services
                         model.CardFile = cardFile.Name;
                     }
 
-                    if (shouldDeleteAgreement || argeementFile != null)
+                    if (shouldDeleteAgreement || agreementFile != null)
                     {
                         _fileStorageService.Delete<User>(user.Id, user.AgreementFile);
                         model.AgreementFile = string.Empty;
                     }
 
-                    if (argeementFile != null)
+                    if (agreementFile != null)
                     {
                         _fileStorageService.Delete<User>(user.Id, user.AgreementFile);
-                        await _fileStorageService.SaveAsync<User>(user.Id, argeementFile.Name, argeementFile.Bytes);
-                        model.AgreementFile = argeementFile.Name;
+                        await _fileStorageService.SaveAsync<User>(user.Id, agreementFile.Name, agreementFile.Bytes);
+                        model.AgreementFile = agreementFile.Name;
                     }
 
                     // One SaveChanges stores both file-name changes together.

@@ -42,7 +42,7 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
                 "import", "./_content/IMaskJsWrapper/maskJsWrapper.js");
             var maskValue = string.Empty;
             var regularExp = false;
-            var definitons = string.Empty;
+            var definitions = string.Empty;
             if (!string.IsNullOrWhiteSpace(Mask))
             {
                 maskValue = Mask;
@@ -59,9 +59,9 @@ public class MaskJsInput : Radzen.Blazor.RadzenTextBox, IAsyncDisposable
             {
                 // Definitions go to the script as a JSON string; when there are none, an empty
                 // string is sent instead of "{}".
-                definitons = System.Text.Json.JsonSerializer.Serialize(Definitions);
+                definitions = System.Text.Json.JsonSerializer.Serialize(Definitions);
             }
-            await _iMaskModule.InvokeVoidAsync("mask", Name, maskValue, regularExp, definitons, ToUpperCase, _thisRef);
+            await _iMaskModule.InvokeVoidAsync("mask", Name, maskValue, regularExp, definitions, ToUpperCase, _thisRef);
         }
     }
 
