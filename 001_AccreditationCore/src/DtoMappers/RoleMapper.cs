@@ -11,13 +11,13 @@ public partial class RoleMapper : IMapper<Role, RoleDto>
     /// <summary>
     /// Straight id and name mapping for roles.
     /// </summary>
-    public partial RoleDto MapToDto(Role color);
-    public partial List<RoleDto> MapToDto(List<Role> color);
-    public partial Role MapToModel(RoleDto color);
+    public partial RoleDto MapToDto(Role item);
+    public partial List<RoleDto> MapToDto(List<Role> items);
+    public partial Role MapToModel(RoleDto item);
     /// <summary>
     /// Updates an existing role in place.
     /// </summary>
     public partial void MapToModel(RoleDto itemDto, Role item);
 
-    public partial List<Role> MapToModel(List<RoleDto> color);
+    public partial List<Role> MapToModel(List<RoleDto> items);
 }

@@ -11,13 +11,13 @@ public partial class SecurityStatusMapper : IMapper<SecurityStatus, SecurityStat
     /// <summary>
     /// Straight id and name mapping for security statuses.
     /// </summary>
-    public partial SecurityStatusDto MapToDto(SecurityStatus color);
-    public partial List<SecurityStatusDto> MapToDto(List<SecurityStatus> color);
-    public partial SecurityStatus MapToModel(SecurityStatusDto color);
+    public partial SecurityStatusDto MapToDto(SecurityStatus item);
+    public partial List<SecurityStatusDto> MapToDto(List<SecurityStatus> items);
+    public partial SecurityStatus MapToModel(SecurityStatusDto item);
     /// <summary>
     /// Updates an existing status in place.
     /// </summary>
     public partial void MapToModel(SecurityStatusDto itemDto, SecurityStatus item);
 
-    public partial List<SecurityStatus> MapToModel(List<SecurityStatusDto> color);
+    public partial List<SecurityStatus> MapToModel(List<SecurityStatusDto> items);
 }

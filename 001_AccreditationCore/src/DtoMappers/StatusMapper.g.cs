@@ -7,22 +7,22 @@ namespace Accreditation.Core.DtoMappers;
 public class StatusMapper : global::Accreditation.Core.DtoMappers.Interfaces.IMapper<global::Accreditation.Core.Models.Status, global::Accreditation.Core.Dto.StatusDto>
 {
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::Accreditation.Core.Dto.StatusDto MapToDto(global::Accreditation.Core.Models.Status color)
+    public global::Accreditation.Core.Dto.StatusDto MapToDto(global::Accreditation.Core.Models.Status item)
     {
         return new global::Accreditation.Core.Dto.StatusDto
         {
-            Name = color.Name,
-            Index = color.Index,
-            Positive = color.Positive,
-            Id = color.Id
+            Name = item.Name,
+            Index = item.Index,
+            Positive = item.Positive,
+            Id = item.Id
         };
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto> MapToDto(global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status> color)
+    public global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto> MapToDto(global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status> items)
     {
-        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto>(color.Count);
-        foreach (var item in color)
+        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto>(items.Count);
+        foreach (var item in items)
         {
             target.Add(MapToDto(item));
         }
@@ -31,14 +31,14 @@ public class StatusMapper : global::Accreditation.Core.DtoMappers.Interfaces.IMa
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::Accreditation.Core.Models.Status MapToModel(global::Accreditation.Core.Dto.StatusDto color)
+    public global::Accreditation.Core.Models.Status MapToModel(global::Accreditation.Core.Dto.StatusDto item)
     {
         return new global::Accreditation.Core.Models.Status
         {
-            Name = color.Name,
-            Index = color.Index,
-            Positive = color.Positive,
-            Id = color.Id,
+            Name = item.Name,
+            Index = item.Index,
+            Positive = item.Positive,
+            Id = item.Id,
         };
     }
 
@@ -52,10 +52,10 @@ public class StatusMapper : global::Accreditation.Core.DtoMappers.Interfaces.IMa
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status> MapToModel(global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto> color)
+    public global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status> MapToModel(global::System.Collections.Generic.List<global::Accreditation.Core.Dto.StatusDto> items)
     {
-        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status>(color.Count);
-        foreach (var item in color)
+        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Models.Status>(items.Count);
+        foreach (var item in items)
         {
             target.Add(MapToModel(item));
         }

@@ -7,25 +7,25 @@ namespace Accreditation.Core.DtoMappers;
 public class SubjectMapper : global::Accreditation.Core.DtoMappers.Interfaces.IMapper<global::Accreditation.Core.Models.Subject, global::Accreditation.Core.Dto.SubjectDto>
 {
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::Accreditation.Core.Dto.SubjectDto MapToDto(global::Accreditation.Core.Models.Subject color)
+    public global::Accreditation.Core.Dto.SubjectDto MapToDto(global::Accreditation.Core.Models.Subject item)
     {
         return new global::Accreditation.Core.Dto.SubjectDto
         {
-            Code = color.Code,
-            Name = color.Name,
-            FullName = color.FullName,
-            Address = color.Address,
-            ContactPerson = color.ContactPerson,
-            ContactData = color.ContactData,
-            Id = color.Id
+            Code = item.Code,
+            Name = item.Name,
+            FullName = item.FullName,
+            Address = item.Address,
+            ContactPerson = item.ContactPerson,
+            ContactData = item.ContactData,
+            Id = item.Id
         };
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto> MapToDto(global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject> color)
+    public global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto> MapToDto(global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject> items)
     {
-        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto>(color.Count);
-        foreach (var item in color)
+        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto>(items.Count);
+        foreach (var item in items)
         {
             target.Add(MapToDto(item));
         }
@@ -34,17 +34,17 @@ public class SubjectMapper : global::Accreditation.Core.DtoMappers.Interfaces.IM
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::Accreditation.Core.Models.Subject MapToModel(global::Accreditation.Core.Dto.SubjectDto color)
+    public global::Accreditation.Core.Models.Subject MapToModel(global::Accreditation.Core.Dto.SubjectDto item)
     {
         return new global::Accreditation.Core.Models.Subject
         {
-            Code = color.Code,
-            Name = color.Name,
-            FullName = color.FullName,
-            Address = color.Address,
-            ContactPerson = color.ContactPerson,
-            ContactData = color.ContactData,
-            Id = color.Id,
+            Code = item.Code,
+            Name = item.Name,
+            FullName = item.FullName,
+            Address = item.Address,
+            ContactPerson = item.ContactPerson,
+            ContactData = item.ContactData,
+            Id = item.Id,
         };
     }
 
@@ -61,10 +61,10 @@ public class SubjectMapper : global::Accreditation.Core.DtoMappers.Interfaces.IM
     }
 
     [global::System.CodeDom.Compiler.GeneratedCode("Riok.Mapperly", "4.3.0.0")]
-    public global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject> MapToModel(global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto> color)
+    public global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject> MapToModel(global::System.Collections.Generic.List<global::Accreditation.Core.Dto.SubjectDto> items)
     {
-        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject>(color.Count);
-        foreach (var item in color)
+        var target = new global::System.Collections.Generic.List<global::Accreditation.Core.Models.Subject>(items.Count);
+        foreach (var item in items)
         {
             target.Add(MapToModel(item));
         }
