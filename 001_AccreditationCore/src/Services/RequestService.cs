@@ -27,7 +27,7 @@ namespace Accreditation.Core.Services
             _securityService = securityService;
         }
 
-        public async ValueTask<(int totalCount, List<RequestDto> args)> GetFiltered(RequestFilter filter,
+        public async ValueTask<(int totalCount, List<RequestDto> items)> GetFiltered(RequestFilter filter,
             CancellationToken cancellationToken = default)
         {
             await using var context = await GetDbContextAsync(cancellationToken);

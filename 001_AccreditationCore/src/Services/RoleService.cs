@@ -44,7 +44,7 @@ public class RoleService(
             string column = sort.Property;
             // Only the first sort is applied. An unknown column leaves the query unordered, so the
             // rows on each page are not guaranteed to come back in a stable order.
-            IQueryable<Role> orderedService = column switch
+            query = column switch
             {
                 nameof(Role.Id) when sort.SortOrder == SortOrder.Ascending =>
                     query.OrderBy(s => s.Id),
@@ -56,7 +56,6 @@ public class RoleService(
 
                 _ => query
             };
-            query = orderedService;
         }
 
         // Pagination

@@ -42,33 +42,33 @@ public class SubjectService : BaseService<Subject, SubjectDto>
                     || EF.Functions.Like(c.ContactData, string.Format("%{0}%", searchString), "^"));
             }
 
-            var orderByIsDesc = args.Sorts.FirstOrDefault();
-            if (orderByIsDesc != null)
+            var sort = args.Sorts.FirstOrDefault();
+            if (sort != null)
             {
                 // Only the first sort descriptor is applied. An unknown property leaves the query
                 // unsorted, so paging order is then whatever the database returns.
-                switch (orderByIsDesc.Property)
+                switch (sort.Property)
                 {
                     case "Id":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Id) : query.OrderByDescending(s => s.Id);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Id) : query.OrderByDescending(s => s.Id);
                         break;
                     case "Name":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Name) : query.OrderByDescending(s => s.Name);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Name) : query.OrderByDescending(s => s.Name);
                         break;
                     case "Code":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Code) : query.OrderByDescending(s => s.Code);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Code) : query.OrderByDescending(s => s.Code);
                         break;
                     case "FullName":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.FullName) : query.OrderByDescending(s => s.FullName);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.FullName) : query.OrderByDescending(s => s.FullName);
                         break;
                     case "Address":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Address) : query.OrderByDescending(s => s.Address);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.Address) : query.OrderByDescending(s => s.Address);
                         break;
                     case "ContactPerson":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.ContactPerson) : query.OrderByDescending(s => s.ContactPerson);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.ContactPerson) : query.OrderByDescending(s => s.ContactPerson);
                         break;
                     case "ContactData":
-                        query = orderByIsDesc.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.ContactData) : query.OrderByDescending(s => s.ContactData);
+                        query = sort.SortOrder == SortOrder.Ascending ? query.OrderBy(s => s.ContactData) : query.OrderByDescending(s => s.ContactData);
                         break;
                     default:
                         break;

@@ -31,10 +31,10 @@ public class SendChangeEmailInterceptor : SaveChangesInterceptor
 
         var user = dbContext.CurrentUser;
 
-        foreach (var groupEntry in newEntries)
+        foreach (var entry in newEntries)
         {
             // A comment saved with no current user sends no email.
-            if (groupEntry.Entity is Commentary commentary && user is not null)
+            if (entry.Entity is Commentary commentary && user is not null)
             {
                 var ticket = await dbContext.TechTickets
                     .Where(g => g.Id == commentary.TechTicketId)
@@ -114,10 +114,8 @@ public class SendChangeEmailInterceptor : SaveChangesInterceptor
                 {
                     var propertyName = property.Metadata.Name;
 
-                    var user2 = dbContext.CurrentUser;
-
                     // Status changes made by the initiator themselves send no email.
-                    if (propertyName == nameof(Request.StatusId) && request.InitiatorId != user2?.Id)
+                    if (propertyName == nameof(Request.StatusId) && request.InitiatorId != user?.Id)
                     {
                         var newValue = (int?)property.CurrentValue;
 
