@@ -74,46 +74,42 @@ public class SecurityService
     /// </summary>
     public async ValueTask<string> ResetPassword(string email)
     {
-        await using var context = await _dbContextFactory.CreateDbContextAsync();
+        using var scope = _serviceProvider.CreateScope();
+        var userManager = scope.ServiceProvider.GetRequiredService<UserManager<User>>();
+
+        var user = await userManager.FindByEmailAsync(email);
+
+        if (user is null)
         {
-            using var scope = _serviceProvider.CreateScope();
-            var userManager = scope.ServiceProvider.GetRequiredService<UserManager<User>>();
-
-            var user = await userManager.FindByEmailAsync(email);
-
-            if (user is null)
-            {
-                return string.Empty;
-            }
-
-            // The attachment is opened from the EmailAttachments folder under the application base
-            // directory. If the file is missing, this throws before any email is sent.
-            using var docFile = File.OpenRead(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmailAttachments"), "DocForGetAccess.docx"));
-
-
-            // Throws when the user has no role, so users without a role cannot receive access
-            // emails.
-            var loginUrl = user.GetValidLoginUrl();
-
-            var password = GeneratePassword();
-
-            var link = $"https://{loginUrl}/";
-
-            await _emailService.SendEmail(
-                $"Уважаемый инициатор.{Environment.NewLine}Вам открыт доступ в АИС \"Аккредитация транспортных средств\".{Environment.NewLine}Инструкция по работе в системе во вложении.{Environment.NewLine}{Environment.NewLine}{link}{Environment.NewLine}{Environment.NewLine}Данные для авторизации:{Environment.NewLine}Email: {user.Email}{Environment.NewLine}Пароль: {password}"
-                    .ReplaceLineEndings("<br/>")
-                    + "<br/><br/>Это письмо создано автоматически и не требует ответа.<br/>По вопросам аккредитации транспорта:<br/>transport@support.example, 8 (000) 000 00 00",
-                "Доступ к системе аккредитации",
-                [new Attachment(docFile, "Инструкция.docx")],
-                $"info@{loginUrl}",
-                loginUrl,
-                user.Email);
-
-            // The password is changed only after the email has been sent. If sending throws, the
-            // old password stays valid.
-            await userManager.ResetPasswordAsync(user, await userManager.GeneratePasswordResetTokenAsync(user), password);
-            return password;
+            return string.Empty;
         }
+
+        // The attachment is opened from the EmailAttachments folder under the application base
+        // directory. If the file is missing, this throws before any email is sent.
+        using var docFile = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmailAttachments", "DocForGetAccess.docx"));
+
+        // Throws when the user has no role, so users without a role cannot receive access
+        // emails.
+        var loginUrl = user.GetValidLoginUrl();
+
+        var password = GeneratePassword();
+
+        var link = $"https://{loginUrl}/";
+
+        await _emailService.SendEmail(
+            $"Уважаемый инициатор.{Environment.NewLine}Вам открыт доступ в АИС \"Аккредитация транспортных средств\".{Environment.NewLine}Инструкция по работе в системе во вложении.{Environment.NewLine}{Environment.NewLine}{link}{Environment.NewLine}{Environment.NewLine}Данные для авторизации:{Environment.NewLine}Email: {user.Email}{Environment.NewLine}Пароль: {password}"
+                .ReplaceLineEndings("<br/>")
+                + "<br/><br/>Это письмо создано автоматически и не требует ответа.<br/>По вопросам аккредитации транспорта:<br/>transport@support.example, 8 (000) 000 00 00",
+            "Доступ к системе аккредитации",
+            [new Attachment(docFile, "Инструкция.docx")],
+            $"info@{loginUrl}",
+            loginUrl,
+            user.Email);
+
+        // The password is changed only after the email has been sent. If sending throws, the
+        // old password stays valid.
+        await userManager.ResetPasswordAsync(user, await userManager.GeneratePasswordResetTokenAsync(user), password);
+        return password;
     }
 
     public async ValueTask<string> ChangeUserPassword()
@@ -129,15 +125,12 @@ public class SecurityService
     public async ValueTask<User> GetCurrentUser(CancellationToken cancellationToken = default)
     {
         await using var context = await _dbContextFactory.CreateDbContextAsync(cancellationToken);
-
-        {
-            var authState = await _authenticationStateProvider.GetAuthenticationStateAsync();
-            var userId = authState.User.GetId();
-            return await context.Users
-                .AsNoTracking()
-                .Where(x => x.Id == userId)
-                .FirstAsync(cancellationToken);
-        }
+        var authState = await _authenticationStateProvider.GetAuthenticationStateAsync();
+        var userId = authState.User.GetId();
+        return await context.Users
+            .AsNoTracking()
+            .Where(x => x.Id == userId)
+            .FirstAsync(cancellationToken);
     }
 
     /// <summary>
