@@ -9,7 +9,7 @@ public class TechTicketDto : BaseDto
     /// Null Status gives an empty string; any other value is cast to TechTicketStatus before
     /// formatting.
     /// </summary>
-    public string StatusString => Status.HasValue ? ((TechTicketStatus)Status!.Value).ToStringFast() : string.Empty;
+    public string StatusString => Status.HasValue ? ((TechTicketStatus)Status.Value).ToStringFast() : string.Empty;
     public DateTime CreatedOn { get; set; }
 
     public int? ResponsibleId { get; set; }

@@ -136,10 +136,9 @@ namespace Accreditation.Core.Services
         {
             var context = await GetDbContextAsync(cancellationToken);
 
-            Request model = null;
             try
             {
-                model = Mapper.MapToModel(dto);
+                var model = Mapper.MapToModel(dto);
 
                 var either = await ValidateBeforeSave(model, cancellationToken);
                 if (either.IsRight) return either.RightOrDefault(string.Empty);
@@ -160,10 +159,9 @@ namespace Accreditation.Core.Services
         {
             var context = await GetDbContextAsync(cancellationToken);
 
-            Request model = null;
             try
             {
-                model = await context.Requests.Where(r => r.Id == dto.Id)
+                var model = await context.Requests.Where(r => r.Id == dto.Id)
                     .Include(r => r.Transports)
                     .FirstOrDefaultAsync(cancellationToken);
                 if (model == null)
@@ -203,10 +201,9 @@ namespace Accreditation.Core.Services
         {
             var context = await GetDbContextAsync(cancellationToken);
 
-            Request model = null;
             try
             {
-                model = await context.Requests.Include(g => g.Transports).FirstOrDefaultAsync(g => g.Id == dto.Id, cancellationToken);
+                var model = await context.Requests.Include(g => g.Transports).FirstOrDefaultAsync(g => g.Id == dto.Id, cancellationToken);
 
                 var user = await _securityService.GetCurrentUser(cancellationToken);
                 if (model == null || user.NotHasRole(RoleEnum.Admin, RoleEnum.Service))

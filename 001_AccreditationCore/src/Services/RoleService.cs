@@ -74,7 +74,7 @@ public class RoleService(
         // The rows are read-only here, so change tracking is skipped.
         List<Role> data = await query.AsNoTracking().ToListAsync(cancellationToken);
 
-        return (total, Mapper.MapToDto(data)!);
+        return (total, Mapper.MapToDto(data));
     }
 
     public async ValueTask<Either<RoleDto, string>> CreateFromGrid(
@@ -96,7 +96,7 @@ public class RoleService(
 
         await context.AddAsync(model, cancellationToken);
         await context.SaveChangesAsync(cancellationToken);
-        return Mapper.MapToDto(model)!;
+        return Mapper.MapToDto(model);
     }
 
     public async ValueTask<Either<RoleDto, string>> UpdateFromGrid(
@@ -119,7 +119,7 @@ public class RoleService(
         context.Update(model);
         await context.SaveChangesAsync(cancellationToken);
 
-        return Mapper.MapToDto(model)!;
+        return Mapper.MapToDto(model);
     }
 
     public async ValueTask<Either<bool, string>> DeleteFromGrid(

@@ -23,9 +23,7 @@ public class SubjectService : BaseService<Subject, SubjectDto>
         var context = await GetDbContextAsync(cancellationToken);
         try
         {
-            IQueryable<Subject> query;
-
-            query = context.Subjects.AsQueryable();
+            IQueryable<Subject> query = context.Subjects.AsQueryable();
 
             searchString = searchString?.EscapeLike();
             if (!String.IsNullOrWhiteSpace(searchString))

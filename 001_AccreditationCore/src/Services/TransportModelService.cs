@@ -88,7 +88,7 @@ public class TransportModelService : BaseService<TransportModel, TransportModelD
                 .Include(m => m.TransportManufacturer)
                 .ToListAsync(cancellationToken);
 
-            result = new ValueTuple<int, List<TransportModelDto>>(count, Mapper.MapToDto(transportModels));
+            result = (count, Mapper.MapToDto(transportModels));
         }
         catch (Exception e)
         {
@@ -286,8 +286,7 @@ public class TransportModelService : BaseService<TransportModel, TransportModelD
                 .ToListAsync(cancellationToken);
             // Sorting runs in memory after loading, so it uses .NET string comparison rather than
             // the database collation.
-            dtos = dtos.OrderBy(c => c.Name).ToList();
-            result = dtos;
+            result = dtos.OrderBy(c => c.Name).ToList();
         }
         catch (Exception e)
         {

@@ -46,12 +46,12 @@ namespace Accreditation.Core.Services
 			if (filter.RequestId.HasValue)
 				models = models.Where(f => f.RequestId == filter.RequestId);
 			if (filter.Approved.HasValue)
-				models = models.Where(g => (bool?)g.Approved == filter.Approved);
+				models = models.Where(g => g.Approved == filter.Approved);
 
 			var user = await _securityService.GetCurrentUser(cancellationToken: cancellationToken);
 			// Initiators see only vehicles from their own requests; other roles see every row.
 			if (user.RoleId == (int)Enums.RoleEnum.Initiator)
-				models = models.Where(g => g.Request.InitiatorId == (int?)user.Id);
+				models = models.Where(g => g.Request.InitiatorId == user.Id);
 
 			if (!string.IsNullOrWhiteSpace(filter.SearchString))
 			{
@@ -150,7 +150,7 @@ namespace Accreditation.Core.Services
 			model.Approved = true;
 			var validateResult = await ValidateBeforeSave(model, cancellationToken);
 			if (validateResult.IsRight)
-				return (validateResult.RightOrDefault(string.Empty));
+				return validateResult.RightOrDefault(string.Empty);
 			await context.AddAsync(model, cancellationToken);
 			await context.SaveChangesAsync(cancellationToken);
 			return Mapper.MapToDto(model);
@@ -162,7 +162,7 @@ namespace Accreditation.Core.Services
 			var model = Mapper.MapToModel(dto);
 			var validateResult = await ValidateBeforeUpdate(model, cancellationToken);
 			if (validateResult.IsRight)
-				return (validateResult.RightOrDefault(string.Empty));
+				return validateResult.RightOrDefault(string.Empty);
 			context.Update(model);
 			await context.SaveChangesAsync(cancellationToken);
 			return Mapper.MapToDto(model);
@@ -177,7 +177,7 @@ namespace Accreditation.Core.Services
 				return true;
 			var validateResult = await ValidateBeforeDelete(model, cancellationToken);
 			if (validateResult.IsRight)
-				return (validateResult.RightOrDefault(validateResult.RightOrDefault(string.Empty)));
+				return validateResult.RightOrDefault(string.Empty);
 			// The vehicle's stored photos are removed along with its row.
 			_fileStorageService.DeleteAll<Transport>(model.Id);
 			context.Remove(model);
@@ -205,8 +205,7 @@ namespace Accreditation.Core.Services
 			else
 				model.ApprovedOn = null;
 			await context.SaveChangesAsync(cancellationToken);
-			var result = Mapper.MapToDto(model);
-			return result;
+			return Mapper.MapToDto(model);
 		}
 
 		public async ValueTask RejectAllTransport(int requestId, CancellationToken cancellationToken = default)
