@@ -1,15 +1,11 @@
 using Accreditation.Core.DAL;
+using Accreditation.Core.Dto;
+using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Interfaces;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 
 namespace Accreditation.Core.Services;
-using Accreditation.Core.DtoMappers.Interfaces;
-using Accreditation.Core.Dto;
-using Accreditation.Core.Interfaces;
-using global::System.Collections.Generic;
-using global::System.Linq;
-using global::System.Threading;
-using global::System.Threading.Tasks;
 
 public class BaseService<T, TDto>(IDbContextFactory<AccreditationContext> contextFactory, IMapper<T, TDto> mapper)
 	where T : class, IHasId

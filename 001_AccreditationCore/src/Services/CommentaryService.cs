@@ -2,6 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Accreditation.Core.DAL;
+using Accreditation.Core.Dto;
+using Accreditation.Core.DtoMappers.Interfaces;
+using Accreditation.Core.Models;
+using Accreditation.Core.Services.System;
+using Accreditation.Core.ViewModels;
 using EasyMonads;
 using Microsoft.EntityFrameworkCore;
 
@@ -11,16 +17,16 @@ namespace Accreditation.Core.Services;
 /// Service for comments on a technical support ticket: lists a ticket's comments and adds new ones
 /// under the signed-in user.
 /// </summary>
-public class CommentaryService : BaseService<Models.Commentary, Dto.CommentaryDto>
+public class CommentaryService : BaseService<Commentary, CommentaryDto>
 {
-    readonly System.SecurityService _securityService;
+    private readonly SecurityService _securityService;
 
-    public CommentaryService(IDbContextFactory<DAL.AccreditationContext> contextFactory, DtoMappers.Interfaces.IMapper<Models.Commentary, Dto.CommentaryDto> mapper, System.SecurityService securityService) : base(contextFactory, mapper)
+    public CommentaryService(IDbContextFactory<AccreditationContext> contextFactory, IMapper<Commentary, CommentaryDto> mapper, SecurityService securityService) : base(contextFactory, mapper)
     {
         _securityService = securityService;
     }
 
-    public async ValueTask<List<Dto.CommentaryDto>> GetFiltered(ViewModels.CommentaryFilter filter, CancellationToken cancellationToken = default)
+    public async ValueTask<List<CommentaryDto>> GetFiltered(CommentaryFilter filter, CancellationToken cancellationToken = default)
     {
         await using var context = await GetDbContextAsync(cancellationToken);
 
@@ -37,7 +43,7 @@ public class CommentaryService : BaseService<Models.Commentary, Dto.CommentaryDt
         return Mapper.MapToDto(commentaries);
     }
 
-    public async ValueTask<Either<Dto.CommentaryDto, string>> Create(Dto.CommentaryDto dto, CancellationToken cancellationToken = default)
+    public async ValueTask<Either<CommentaryDto, string>> Create(CommentaryDto dto, CancellationToken cancellationToken = default)
     {
         await using var context = await GetDbContextAsync(cancellationToken);
 

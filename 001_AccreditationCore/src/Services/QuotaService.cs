@@ -1,4 +1,5 @@
 using Accreditation.Core.DAL;
+using Accreditation.Core.Dto;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Extensions;
 using Accreditation.Core.Models;
@@ -14,11 +15,11 @@ namespace Accreditation.Core.Services;
 /// Quota data access for the grid. Every method opens its own context and disposes it when it
 /// finishes.
 /// </summary>
-public class QuotaService : BaseService<Quota, Dto.QuotaDto>
+public class QuotaService : BaseService<Quota, QuotaDto>
 {
     private readonly SecurityService _securityService;
     
-    public QuotaService(IDbContextFactory<AccreditationContext> contextFactory, IMapper<Quota, Dto.QuotaDto> mapper, SecurityService securityService) : base(
+    public QuotaService(IDbContextFactory<AccreditationContext> contextFactory, IMapper<Quota, QuotaDto> mapper, SecurityService securityService) : base(
         contextFactory, mapper)
     {
         _securityService = securityService;
@@ -27,7 +28,7 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
     /// <summary>
     /// Returns the number of filtered rows together with one page of DTOs for the grid.
     /// </summary>
-    public async ValueTask<(int Total, List<Dto.QuotaDto> Data)> GetFiltered(QuotaFilter filter,
+    public async ValueTask<(int Total, List<QuotaDto> Data)> GetFiltered(QuotaFilter filter,
         CancellationToken cancellationToken = default)
     {
         var context = await GetDbContextAsync(cancellationToken);
@@ -64,10 +65,10 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
                     nameof(Quota.UsedCountTransports) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.UsedCountTransports)
                         : data.OrderByDescending(s => s.UsedCountTransports),
-                    nameof(Dto.QuotaDto.InitiatorName) => sort.SortOrder == SortOrder.Ascending
+                    nameof(QuotaDto.InitiatorName) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.Initiator.Name)
                         : data.OrderByDescending(s => s.Initiator.Name),
-                    nameof(Dto.QuotaDto.TypePassName) => sort.SortOrder == SortOrder.Ascending
+                    nameof(QuotaDto.TypePassName) => sort.SortOrder == SortOrder.Ascending
                         ? data.OrderBy(s => s.TypePass.Name)
                         : data.OrderByDescending(s => s.TypePass.Name),
                     _ => data
@@ -97,7 +98,7 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
         }
     }
 
-    public async ValueTask<Either<Dto.QuotaDto, string>> CreateFromGrid(Dto.QuotaDto dto,
+    public async ValueTask<Either<QuotaDto, string>> CreateFromGrid(QuotaDto dto,
         CancellationToken cancellationToken = default)
     {
         var context = await GetDbContextAsync(cancellationToken);
@@ -121,7 +122,7 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
         }
     }
 
-    public async ValueTask<Either<Dto.QuotaDto, string>> UpdateFromGrid(Dto.QuotaDto dto,
+    public async ValueTask<Either<QuotaDto, string>> UpdateFromGrid(QuotaDto dto,
         CancellationToken cancellationToken = default)
     {
         var context = await GetDbContextAsync(cancellationToken);
@@ -143,7 +144,7 @@ public class QuotaService : BaseService<Quota, Dto.QuotaDto>
         }
     }
 
-    public async ValueTask<Either<bool, string>> DeleteFromGrid(Dto.QuotaDto dto,
+    public async ValueTask<Either<bool, string>> DeleteFromGrid(QuotaDto dto,
         CancellationToken cancellationToken = default)
     {
         var context = await GetDbContextAsync(cancellationToken);

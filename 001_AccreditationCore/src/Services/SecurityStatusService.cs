@@ -1,5 +1,6 @@
 using Accreditation.Core.DAL;
 using Accreditation.Core.Dto;
+using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Models;
 using Accreditation.Core.Extensions;
 using EasyMonads;
@@ -10,7 +11,7 @@ namespace Accreditation.Core.Services;
 
 public class SecurityStatusService : BaseService<SecurityStatus, SecurityStatusDto>
 {
-    public SecurityStatusService(IDbContextFactory<AccreditationContext> contextFactory, DtoMappers.Interfaces.IMapper<SecurityStatus, SecurityStatusDto> mapper) : base(contextFactory, mapper)
+    public SecurityStatusService(IDbContextFactory<AccreditationContext> contextFactory, IMapper<SecurityStatus, SecurityStatusDto> mapper) : base(contextFactory, mapper)
     {
     }
 

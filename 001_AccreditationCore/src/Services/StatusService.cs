@@ -3,7 +3,6 @@ using Accreditation.Core.Dto;
 using Microsoft.EntityFrameworkCore;
 using EasyMonads;
 using Accreditation.Core.Models;
-using System.Linq.Expressions;
 using Radzen;
 using Accreditation.Core.DtoMappers.Interfaces;
 using Accreditation.Core.Extensions;

@@ -13,9 +13,9 @@ namespace Accreditation.Core.Services;
 /// Each method opens its own context and disposes it in finally, so no tracked entities outlive a
 /// call.
 /// </summary>
-public class TransportManufacturerService : BaseService<Models.TransportManufacturer, TransportManufacturerDto> {
+public class TransportManufacturerService : BaseService<TransportManufacturer, TransportManufacturerDto> {
 	public TransportManufacturerService(IDbContextFactory<AccreditationContext> contextFactory,
-		IMapper<Models.TransportManufacturer, TransportManufacturerDto> mapper) : base(contextFactory, mapper) { }
+		IMapper<TransportManufacturer, TransportManufacturerDto> mapper) : base(contextFactory, mapper) { }
 
 	public async ValueTask<(int, List<TransportManufacturerDto>)> GetFiltered(LoadDataArgs args, string searchString,
 		CancellationToken cancellationToken = new()) {
@@ -63,7 +63,7 @@ public class TransportManufacturerService : BaseService<Models.TransportManufact
 		}
 	}
 
-	public override async ValueTask<Either<bool, string>> ValidateBeforeSave(Models.TransportManufacturer model, CancellationToken cancellationToken = new()) {
+	public override async ValueTask<Either<bool, string>> ValidateBeforeSave(TransportManufacturer model, CancellationToken cancellationToken = new()) {
 		return await CheckUnique(model, cancellationToken);
 	}
 
@@ -86,7 +86,7 @@ public class TransportManufacturerService : BaseService<Models.TransportManufact
 		}
 	}
 
-	public override async ValueTask<Either<bool, string>> ValidateBeforeUpdate(Models.TransportManufacturer model, CancellationToken cancellationToken = new()) {
+	public override async ValueTask<Either<bool, string>> ValidateBeforeUpdate(TransportManufacturer model, CancellationToken cancellationToken = new()) {
 		return await CheckUnique(model, cancellationToken);
 	}
 
@@ -134,7 +134,7 @@ public class TransportManufacturerService : BaseService<Models.TransportManufact
 	/// Returns an error message when another make already has the same name; the Id check stops a
 	/// row from clashing with itself on update.
 	/// </summary>
-	private async ValueTask<Either<bool, string>> CheckUnique(Models.TransportManufacturer model, CancellationToken cancellationToken = new()) {
+	private async ValueTask<Either<bool, string>> CheckUnique(TransportManufacturer model, CancellationToken cancellationToken = new()) {
 		var context = await GetDbContextAsync(cancellationToken);
 		try {
 			var existed = await context.TransportManufacturers

@@ -9,7 +9,6 @@ using Radzen;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -54,9 +53,9 @@ namespace Accreditation.Core.Services
                 {
                     query = firstSortDescriptor.Property switch
                     {
-                        nameof(TypePass.Id) => firstSortDescriptor.SortOrder != Radzen.SortOrder.Ascending ? query.OrderByDescending(s => s.Id) : query.OrderBy(s => s.Id),
-                        nameof(TypePass.Name) => firstSortDescriptor.SortOrder != Radzen.SortOrder.Ascending ? query.OrderByDescending(s => s.Name) : query.OrderBy(s => s.Name),
-                        nameof(TypePass.Description) => firstSortDescriptor.SortOrder != Radzen.SortOrder.Ascending ? query.OrderByDescending(s => s.Description) : query.OrderBy(s => s.Description),
+                        nameof(TypePass.Id) => firstSortDescriptor.SortOrder != SortOrder.Ascending ? query.OrderByDescending(s => s.Id) : query.OrderBy(s => s.Id),
+                        nameof(TypePass.Name) => firstSortDescriptor.SortOrder != SortOrder.Ascending ? query.OrderByDescending(s => s.Name) : query.OrderBy(s => s.Name),
+                        nameof(TypePass.Description) => firstSortDescriptor.SortOrder != SortOrder.Ascending ? query.OrderByDescending(s => s.Description) : query.OrderBy(s => s.Description),
                         _ => query
                     };
                 }

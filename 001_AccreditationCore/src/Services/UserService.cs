@@ -13,7 +13,6 @@ using Accreditation.Core.ViewModels;
 using Accreditation.Core.Extensions;
 using Radzen;
 using System.Linq;
-using System.Linq.Expressions;
 
 namespace Accreditation.Core.Services
 {
