@@ -17,7 +17,7 @@ public class SubjectMap : IEntityTypeConfiguration<Subject>
         builder.Property(p => p.Code);
         builder.Property(p => p.FullName);
         builder.Property(p => p.Address);
-        builder.Property(p => p.ContactData);
+        builder.Property(p => p.ContactPerson);
         builder.Property(p => p.ContactData);
         #endregion
     }
