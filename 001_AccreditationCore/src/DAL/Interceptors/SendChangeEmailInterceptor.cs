@@ -188,7 +188,6 @@ public class SendChangeEmailInterceptor : SaveChangesInterceptor
                 foreach (var property in modifiedProperties)
                 {
                     var propertyName = property.Metadata.Name;
-                    var requestUser = dbContext.CurrentUser;
 
                     if (propertyName == nameof(Transport.Approved))
                     {
@@ -206,7 +205,7 @@ public class SendChangeEmailInterceptor : SaveChangesInterceptor
 
                         // Only a change to not approved emails the initiator, and not when the
                         // initiator made it.
-                        if (!(bool) property.CurrentValue! && initiator != null && initiator.Id != requestUser?.Id)
+                        if (!(bool) property.CurrentValue! && initiator != null && initiator.Id != user?.Id)
                         {
                             var sender = initiator.GetValidLoginUrl();
                             var profileUrl = $"<a href=\"https://{sender}/{transport.RequestId}\" target=\"_blank\">" +
