@@ -41,12 +41,13 @@ public class QuotaService : BaseService<Quota, QuotaDto>
             {
                 // Id and CountTransports are matched as text, so searching "12" also finds id 112
                 // or a count of 120. LIKE uses '^' as its escape character.
+                var pattern = $"%{filter.SearchString.EscapeLike()}%";
                 data = data.Where(c =>
                     c.Id.ToString().Contains(filter.SearchString) ||
                     c.CountTransports.ToString().Contains(filter.SearchString) ||
-                    EF.Functions.Like(c.Initiator.FullName, $"%{filter.SearchString.EscapeLike()}%", "^") ||
-                    EF.Functions.Like(c.Initiator.Name, $"%{filter.SearchString.EscapeLike()}%", "^") ||
-                    EF.Functions.Like(c.TypePass.Name, $"%{filter.SearchString.EscapeLike()}%", "^"));
+                    EF.Functions.Like(c.Initiator.FullName, pattern, "^") ||
+                    EF.Functions.Like(c.Initiator.Name, pattern, "^") ||
+                    EF.Functions.Like(c.TypePass.Name, pattern, "^"));
             }
             
             // Only the first sort descriptor is applied; further sort columns are ignored, and an
